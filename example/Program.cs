@@ -12,11 +12,7 @@ var api = new CoreAPI(EnumAppSide.Server, args[0]);
 int slots = int.Parse(args[1]);
 api.World.Items.Add(new Item(new AssetLocation("thecritterpack:creature-snail-default")));
 
-// As the game does: every ModSystem in the mod's assembly, created by reflection since they are internal.
-var systems = Assembly.Load("TheCrittersPackCore").GetTypes().Where(type => type.IsSubclassOf(typeof(ModSystem)))
-    .Select(type => (ModSystem)Activator.CreateInstance(type, true)).ToList();
-systems.ForEach(system => system.StartPre(api));
-systems.ForEach(system => system.Start(api));
+ModSystem[] systems = api.StartModSystems(Assembly.Load("TheCrittersPackCore"));
 foreach (string key in api.World.Config.Keys)
 {
     Console.WriteLine($"{key} = {api.World.Config.GetBool(key)}");
@@ -44,4 +40,4 @@ for (int number = 1; (line = Console.ReadLine()) != null; number++)
         Console.WriteLine($"  lying in the world: {stack.Collectible.Code} at {pos}");
     }
 }
-systems.ForEach(system => system.Dispose());
+Array.ForEach(systems, system => system.Dispose());

@@ -11,15 +11,11 @@ public class ModTests
 {
     const string SnailItem = "thecritterpack:creature-snail-default";
 
-    /// <summary>Starts the mod in its own settings folder as the host does: each ModSystem, StartPre then Start.</summary>
+    /// <summary>Starts the mod as the host does, with its settings in the folder given.</summary>
     static (CoreAPI Api, ModSystem[] Systems) StartMod(string folder, EnumAppSide side = EnumAppSide.Server)
     {
         var api = new CoreAPI(side, folder);
-        var systems = Assembly.Load("TheCrittersPackCore").GetTypes().Where(type => type.IsSubclassOf(typeof(ModSystem)))
-            .Select(type => (ModSystem)Activator.CreateInstance(type, true)).ToArray();
-        Array.ForEach(systems, system => system.StartPre(api));
-        Array.ForEach(systems, system => system.Start(api));
-        return (api, systems);
+        return (api, api.StartModSystems(Assembly.Load("TheCrittersPackCore")));
     }
 
     [Theory]
@@ -44,7 +40,7 @@ public class ModTests
         Assert.Null(register.GetType().GetField("config", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(register));
     }
 
-    /// <summary>Alice interacts with a snail at (3, 0, 0) made from the class the mod registered; returns the audit written.</summary>
+    /// <summary>Alice interacts with a snail at x = 3.5 made from the class the mod registered; returns the audit written.</summary>
     static (CoreAPI Api, EntityPlayer Alice, Entity Snail, string Audit) Interact(string owner, bool shift, EnumInteractMode mode,
         EnumAppSide side = EnumAppSide.Server, string claimOwner = null, int slots = 1)
     {

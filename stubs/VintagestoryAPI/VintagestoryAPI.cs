@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Newtonsoft.Json;
 using Vintagestory.API.Common.Entities;
 using Vintagestory.API.Datastructures;
@@ -78,6 +79,17 @@ namespace Vintagestory.API.Common
         }
 
         public void RegisterEntity(string className, Type entity) => EntityClasses[className] = entity;
+
+        /// <summary>As the host loads a mod: creates each ModSystem of its assembly (they may be internal), then
+        /// calls StartPre on each, then Start.</summary>
+        public ModSystem[] StartModSystems(Assembly mod)
+        {
+            var systems = mod.GetTypes().Where(type => type.IsSubclassOf(typeof(ModSystem)))
+                .Select(type => (ModSystem)Activator.CreateInstance(type, true)).ToArray();
+            Array.ForEach(systems, system => system.StartPre(this));
+            Array.ForEach(systems, system => system.Start(this));
+            return systems;
+        }
 
         /// <summary>Creates an entity of a registered class, as the host does for the entity assets.</summary>
         public Entity CreateEntity(string className, Vec3d pos) => Spawn((Entity)Activator.CreateInstance(EntityClasses[className]), pos);
