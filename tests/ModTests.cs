@@ -79,7 +79,7 @@ public class ModTests
     {
         var (api, _, snail, _) = Interact(null, true, EnumInteractMode.Interact, slots: 0);
 
-        Assert.False(snail.Alive);
+        Assert.Equal("PickedUp", $"{snail.DespawnReason}");
         var (stack, pos) = Assert.Single(api.World.ItemEntities);
         Assert.Equal((SnailItem, new Vec3d(3.5, 0, 0)), (stack.Collectible.Code.Code, pos));
     }

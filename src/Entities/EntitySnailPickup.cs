@@ -39,7 +39,7 @@ namespace TheCrittersPackCore.Entities
                             });
                             // Despawns the entity so the picked-up snail is not duplicated.
                             // Returning skips the base interaction.
-                            Die(EnumDespawnReason.Death);
+                            Die(EnumDespawnReason.PickedUp);
                             return;
                         }
                     }

@@ -30,7 +30,7 @@ namespace Vintagestory.API.MathTools
 
 namespace Vintagestory.API.Common.Entities
 {
-    public enum EnumDespawnReason { Death }
+    public enum EnumDespawnReason { Death, PickedUp }
 
     public record EntityPos(Vec3d XYZ)
     {
@@ -161,11 +161,12 @@ namespace Vintagestory.API.Common
         public WorldAccessor World => Api.World;
         public EntityPos Pos { get; set; }
         public EntityPos ServerPos { get; set; }
-        public bool Alive { get; private set; } = true;
+        public EnumDespawnReason? DespawnReason { get; private set; }
+        public bool Alive => DespawnReason == null;
         public TreeAttribute WatchedAttributes { get; } = new();
 
         public virtual string GetName() => GetType().Name;
-        public virtual void Die(EnumDespawnReason reason) => Alive = false;
+        public virtual void Die(EnumDespawnReason reason) => DespawnReason = reason;
         /// <summary>The normal interaction: nothing happens in the stand-in.</summary>
         public virtual void OnInteract(EntityAgent byEntity, ItemSlot slot, Vec3d hitPosition, EnumInteractMode mode) { }
     }
