@@ -14,8 +14,7 @@ namespace TheCrittersPackCore.Entities
             if (Api.World.Claims.TryAccess((byEntity as EntityPlayer).Player, Pos.AsBlockPos, EnumBlockAccessFlags.Use) && Alive && World.Side != EnumAppSide.Client && mode != EnumInteractMode.Attack)
             {
                 string ownerUid = WatchedAttributes.GetString("ownerUid");
-                EntityPlayer byEntityPlayer = byEntity as EntityPlayer;
-                string uid = byEntityPlayer?.PlayerUID;
+                string uid = (byEntity as EntityPlayer)?.PlayerUID;
                 if (uid != null)
                 {
                     // A null or empty owner counts as unowned, so any player may take it; an owned
