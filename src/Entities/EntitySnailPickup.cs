@@ -21,7 +21,7 @@ namespace TheCrittersPackCore.Entities
                     // snail can only be taken by its owner.
                     if (ownerUid == null || ownerUid == "" || ownerUid == uid)
                     {
-                        if (byEntity.Controls.ShiftKey == true)
+                        if (byEntity.Controls.ShiftKey)
                         {
                             ItemStack item = new(byEntity.World.GetItem(new AssetLocation("thecritterpack:creature-snail-default")));
                             // If the inventory has no room, the item is dropped at the snail's
