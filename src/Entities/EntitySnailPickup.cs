@@ -30,12 +30,7 @@ namespace TheCrittersPackCore.Entities
                             {
                                 byEntity.World.SpawnItemEntity(item, ServerPos.XYZ);
                             }
-                            byEntity.World.Logger.Audit("{0} Took 1x{1} at {2}.", new object[]
-                            {
-                            byEntity.GetName(),
-                            item.Collectible.Code,
-                            ServerPos.AsBlockPos
-                            });
+                            byEntity.World.Logger.Audit("{0} Took 1x{1} at {2}.", byEntity.GetName(), item.Collectible.Code, ServerPos.AsBlockPos);
                             // Despawns the entity so the picked-up snail is not duplicated.
                             // Returning skips the base interaction.
                             Die(EnumDespawnReason.PickedUp);
