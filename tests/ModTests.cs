@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json.Linq;
 using Vintagestory.API.Common;
+using Vintagestory.API.Common.Entities;
 using Vintagestory.API.MathTools;
 using Xunit;
 
@@ -79,7 +80,7 @@ public class ModTests
     {
         var (api, _, snail, _) = Interact(null, true, EnumInteractMode.Interact, slots: 0);
 
-        Assert.Equal("PickedUp", $"{snail.DespawnReason}");
+        Assert.Equal(EnumDespawnReason.PickedUp, snail.DespawnReason);
         var (stack, pos) = Assert.Single(api.World.ItemEntities);
         Assert.Equal((SnailItem, new Vec3d(3.5, 0, 0)), (stack.Collectible.Code.Code, pos));
     }
